@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Garretor.Dispenser.Extensions;
 using Garretor.Dispenser.Managers.FTPManagers;
 using Garretor.Logging;
 using Garretor.Repositories;
