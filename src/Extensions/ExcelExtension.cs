@@ -103,14 +103,13 @@ namespace Garretor.Dispenser.Extensions
                                     }
                                     else if (cell.CellType == CellType.String)
                                     {
-                                        // Double quotes are replaced with the NUL character rather
-                                        // than removed, so the string keeps its length.
-                                        dataRow[columnIndex] = cell.StringValue.Replace('"', '\0');
+                                        // Double quotes are removed from the value.
+                                        dataRow[columnIndex] = cell.StringValue.Replace("\"", "");
                                     }
                                 }
                                 else
                                 {
-                                    dataRow[columnIndex] = row.GetCell(columnIndex).ToString().Replace('"', '\0');
+                                    dataRow[columnIndex] = row.GetCell(columnIndex).ToString().Replace("\"", "");
                                 }
                             }
                         }
@@ -205,12 +204,12 @@ namespace Garretor.Dispenser.Extensions
                                         }
                                         else if (cell.CellType == CellType.String)
                                         {
-                                            dataRow[columnIndex] = cell.StringValue.Replace('"', '\0');
+                                            dataRow[columnIndex] = cell.StringValue.Replace("\"", "");
                                         }
                                     }
                                     else
                                     {
-                                        dataRow[columnIndex] = row.GetCell(columnIndex).ToString().Replace('"', '\0');
+                                        dataRow[columnIndex] = row.GetCell(columnIndex).ToString().Replace("\"", "");
                                     }
                                 }
                             }
