@@ -56,8 +56,9 @@ namespace Garretor.Dispenser.Example
             }
 
             var fileName = "DispNum.xlsx";
-            ExcelExtension.Export(Path.Combine(AppContext.BaseDirectory, fileName), table);
-            Console.WriteLine("exported " + Path.Combine(AppContext.BaseDirectory, fileName));
+            var file = Path.Combine(AppContext.BaseDirectory, fileName);
+            ExcelExtension.Export(file, table);
+            Console.WriteLine("exported " + file);
 
             var equipId = args[0];
             if (dispConfig.FTPEnable)
