@@ -88,7 +88,7 @@ namespace Garretor.Dispenser.Extensions
                         // Cells are written to the DataRow by their sheet column index. This
                         // assumes the header started at column 0 and no header cell was skipped,
                         // so that column positions match.
-                        for (int columnIndex = row.FirstCellNum; columnIndex < cellCount; columnIndex++)
+                        for (int columnIndex = Math.Max(0, (int)row.FirstCellNum); columnIndex < cellCount; columnIndex++)
                         {
                             if (row.GetCell(columnIndex) != null && row.GetCell(columnIndex).ToString().Trim() != string.Empty)
                             {
@@ -161,10 +161,9 @@ namespace Garretor.Dispenser.Extensions
                     // TableName is read before the null check below, so a null sheet would throw
                     // here and the method would return null.
                     dataTable.TableName = sheet.SheetName;
-                    if (sheet != null)
+                    // A sheet without a row 0, such as an unused one, is added as an empty table.
+                    if (sheet != null && sheet.GetRow(0) != null)
                     {
-                        // A sheet without a row 0 throws, which makes the whole import return null
-                        // and drops every table read so far.
                         IRow hearRow = sheet.GetRow(0);
                         int cellCount = hearRow.LastCellNum;
                         for (int columnIndex = hearRow.FirstCellNum; columnIndex < cellCount; columnIndex++)
@@ -191,7 +190,7 @@ namespace Garretor.Dispenser.Extensions
                                 continue;
                             }
                             DataRow dataRow = dataTable.NewRow();
-                            for (int columnIndex = row.FirstCellNum; columnIndex < cellCount; columnIndex++)
+                            for (int columnIndex = Math.Max(0, (int)row.FirstCellNum); columnIndex < cellCount; columnIndex++)
                             {
                                 if (row.GetCell(columnIndex) != null && row.GetCell(columnIndex).ToString().Trim() != string.Empty)
                                 {

@@ -65,6 +65,11 @@ namespace Garretor.Dispenser.Tests
             Assert.Equal(vals, validation.ValidationConstraint.ExplicitListValues);
         }
 
+        private static string Shifts(DataTable table)
+        {
+            return string.Join("|", table.Rows.Cast<DataRow>().Select(r => r["Shift"]));
+        }
+
         [Fact]
         public void ImportAllSheetsGivesOneTablePerSheetInOrder()
         {
@@ -75,16 +80,21 @@ namespace Garretor.Dispenser.Tests
                 {
                     var sheet = workbook.CreateSheet(sheetName);
                     sheet.CreateRow(0).CreateCell(0).SetCellValue("Shift");
-                    sheet.CreateRow(1).CreateCell(0).SetCellValue(sheetName + " work");
+                    // A row that exists but holds no cells is read as a blank row.
+                    sheet.CreateRow(1);
+                    sheet.CreateRow(2).CreateCell(0).SetCellValue(sheetName + " work");
                 }
+                // An unused sheet without rows is read as an empty table.
+                workbook.CreateSheet("Unused");
                 using var stream = File.Create(file);
                 workbook.Write(stream);
             }
 
             var tables = ExcelExtension.Import(file);
 
-            Assert.Equal(new[] { "Day", "Night" }, tables.Select(t => t.TableName));
-            Assert.Equal(new[] { "Day work", "Night work" }, tables.Select(t => t.Rows[0]["Shift"]));
+            Assert.Equal(new[] { "Day", "Night", "Unused" }, tables.Select(t => t.TableName));
+            Assert.Equal(new[] { "|Day work", "|Night work", "" }, tables.Select(Shifts));
+            Assert.Equal("|Day work", Shifts(ExcelExtension.Import(file, 0)));
         }
 
         [Fact]
