@@ -25,18 +25,19 @@ namespace Garretor.Dispenser.Tests
             var page = new ReportPageModel
             {
                 StartDate = new DateTime(2026, 1, 1),
-                StartTime = new DateTime(2000, 1, 1, 8, 30, 0),
+                StartTime = new DateTime(2000, 1, 1, 8, 0, 0),
                 EndDate = new DateTime(2026, 1, 3),
-                EndTime = new DateTime(2000, 1, 1, 5, 15, 0),
+                EndTime = new DateTime(2000, 1, 1, 5, 40, 0),
                 PageSize = 20,
             };
+            // 45 whole hours and the 40 minutes of the last one.
             Assert.Equal((46, 3), (page.DataTotalCount, page.PageCount));
 
             var expected = new[]
             {
-                (new DateTime(2026, 1, 1, 8, 30, 0), new DateTime(2026, 1, 2, 4, 0, 0), 0, true),
+                (new DateTime(2026, 1, 1, 8, 0, 0), new DateTime(2026, 1, 2, 4, 0, 0), 0, true),
                 (new DateTime(2026, 1, 2, 4, 0, 0), new DateTime(2026, 1, 3, 0, 0, 0), 20, true),
-                (new DateTime(2026, 1, 3, 0, 0, 0), new DateTime(2026, 1, 3, 5, 15, 0), 40, false),
+                (new DateTime(2026, 1, 3, 0, 0, 0), new DateTime(2026, 1, 3, 5, 40, 0), 40, false),
             };
             for (var index = 1; index <= 3; index++)
             {

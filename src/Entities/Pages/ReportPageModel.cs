@@ -75,7 +75,7 @@ namespace Garretor.Dispenser.Entities.Pages
                 DateTime endDateTime = DateTime.Parse(string.Format("{0:yyyy-MM-dd} {1:HH:mm:ss}", EndDate, EndTime));
 
                 // 計算兩個時間相差的小時數
-                int TotalCount = Convert.ToInt32((endDateTime - startDateTime).TotalHours);
+                int TotalCount = (int)(endDateTime - startDateTime).TotalHours;
 
                 if (endDateTime.Minute > 0)
                 {
