@@ -28,18 +28,18 @@ namespace Garretor.Dispenser.Extensions
 
             try
             {
-                FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+                using FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 IWorkbook workbook = null;
                 IFormulaEvaluator evaluator = null;
 
                 // ".xlsx" is tested before ".xls" because ".xls" is a substring of ".xlsx", so the
                 // reverse order would open every XLSX file as XLS.
-                if (fileName.IndexOf(".xlsx") > 0)
+                if (fileName.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) > 0)
                 {
                     workbook = new XSSFWorkbook(fileStream);
                     evaluator = new XSSFFormulaEvaluator(workbook);
                 }
-                else if (fileName.IndexOf(".xls") > 0)
+                else if (fileName.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) > 0)
                 {
                     workbook = new HSSFWorkbook(fileStream);
                     evaluator = new HSSFFormulaEvaluator(workbook);
@@ -49,7 +49,7 @@ namespace Garretor.Dispenser.Extensions
                 fileStream.Close();
 
                 ISheet sheet = workbook.GetSheetAt(Index);
-                if (sheet != null)
+                if (sheet != null && sheet.GetRow(0) != null)
                 {
                     IRow hearRow = sheet.GetRow(0);
                     // LastCellNum is one past the last header cell, so this count also limits
@@ -137,17 +137,17 @@ namespace Garretor.Dispenser.Extensions
 
             try
             {
-                FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+                using FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
                 IWorkbook workbook = null;
                 ISheet sheet = null;
                 IFormulaEvaluator evaluator = null;
 
-                if (fileName.IndexOf(".xlsx") > 0)
+                if (fileName.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) > 0)
                 {
                     workbook = new XSSFWorkbook(fileStream);
                     evaluator = new XSSFFormulaEvaluator(workbook);
                 }
-                else if (fileName.IndexOf(".xls") > 0)
+                else if (fileName.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) > 0)
                 {
                     workbook = new HSSFWorkbook(fileStream);
                     evaluator = new HSSFFormulaEvaluator(workbook);
@@ -241,11 +241,11 @@ namespace Garretor.Dispenser.Extensions
             ISheet sheet = null;
             // The file is created, or truncated, before the extension is checked. An unsupported
             // name still leaves an empty file behind.
-            FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
+            using FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
 
-            if (fileName.IndexOf(".xlsx") > 0) // 2007版本
+            if (fileName.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) > 0) // 2007版本
                 workbook = new XSSFWorkbook();
-            else if (fileName.IndexOf(".xls") > 0) // 2003版本
+            else if (fileName.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) > 0) // 2003版本
                 workbook = new HSSFWorkbook();
 
             try
@@ -276,8 +276,8 @@ namespace Garretor.Dispenser.Extensions
                         rowItem.CreateCell(col).SetCellValue(data.Rows[row][col].ToString());
                     }
                 }
-                // The true argument leaves the stream open after Write, so the Close call that
-                // follows is still needed.
+                // The true argument leaves the stream open after Write, so it is closed here, or
+                // by the using on an early return or exception.
                 workbook.Write(fs, true);
                 fs.Close();
                 return rowIndex;
@@ -301,11 +301,11 @@ namespace Garretor.Dispenser.Extensions
 
             IWorkbook workbook = null;
             ISheet sheet = null;
-            FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
+            using FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
 
-            if (fileName.IndexOf(".xlsx") > 0) // 2007版本
+            if (fileName.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) > 0) // 2007版本
                 workbook = new XSSFWorkbook();
-            else if (fileName.IndexOf(".xls") > 0) // 2003版本
+            else if (fileName.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) > 0) // 2003版本
                 workbook = new HSSFWorkbook();
 
             try
@@ -340,12 +340,12 @@ namespace Garretor.Dispenser.Extensions
                 CellRangeAddressList regions = new CellRangeAddressList(1, 65535, col, col);
                 IDataValidation dataValidate = null;
 
-                if (fileName.IndexOf(".xlsx") > 0)
+                if (fileName.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) > 0)
                 {
                     XSSFDataValidationHelper helper = new XSSFDataValidationHelper((XSSFSheet)sheet);
                     dataValidate = helper.CreateValidation(helper.CreateExplicitListConstraint(vals), regions);
                 }
-                else if (fileName.IndexOf(".xls") > 0)
+                else if (fileName.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) > 0)
                 {
                     NPOI.HSSF.UserModel.DVConstraint constraint = NPOI.HSSF.UserModel.DVConstraint.CreateExplicitListConstraint(vals);
                     dataValidate = new NPOI.HSSF.UserModel.HSSFDataValidation(regions, constraint);
