@@ -1,4 +1,5 @@
 using NPOI.HSSF.UserModel;
+using NPOI.SS;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
 using NPOI.XSSF.UserModel;
@@ -23,8 +24,8 @@ namespace Garretor.Dispenser.Extensions
         public static DataTable Import(string fileName, int Index)
         {
             DataTable dataTable = new DataTable();
-            int index = 0;
-            int hearIndex;
+            int firstDataRowIndex = 0;
+            int lastRowIndex;
 
             try
             {
@@ -51,13 +52,13 @@ namespace Garretor.Dispenser.Extensions
                 ISheet sheet = workbook.GetSheetAt(Index);
                 if (sheet != null && sheet.GetRow(0) != null)
                 {
-                    IRow hearRow = sheet.GetRow(0);
+                    IRow headerRow = sheet.GetRow(0);
                     // LastCellNum is one past the last header cell, so this count also limits
                     // every data row. Cells to the right of the header are dropped.
-                    int cellCount = hearRow.LastCellNum;
-                    for (int columnIndex = hearRow.FirstCellNum; columnIndex < cellCount; columnIndex++)
+                    int cellCount = headerRow.LastCellNum;
+                    for (int columnIndex = headerRow.FirstCellNum; columnIndex < cellCount; columnIndex++)
                     {
-                        ICell cell = hearRow.GetCell(columnIndex);
+                        ICell cell = headerRow.GetCell(columnIndex);
                         if (cell != null)
                         {
                             // A header cell must be text. A numeric header throws here, and the
@@ -73,9 +74,9 @@ namespace Garretor.Dispenser.Extensions
 
                     // Data starts after the sheet's first row, while the header is always taken
                     // from row 0. The two only line up when the sheet starts at row 0.
-                    index = sheet.FirstRowNum + 1;
-                    hearIndex = sheet.LastRowNum;
-                    for (int rowIndex = index; rowIndex <= hearIndex; ++rowIndex)
+                    firstDataRowIndex = sheet.FirstRowNum + 1;
+                    lastRowIndex = sheet.LastRowNum;
+                    for (int rowIndex = firstDataRowIndex; rowIndex <= lastRowIndex; ++rowIndex)
                     {
                         IRow row = sheet.GetRow(rowIndex);
                         // Rows that are fully absent are skipped, so the table has no rows for
@@ -132,8 +133,8 @@ namespace Garretor.Dispenser.Extensions
         public static List<DataTable> Import(string fileName)
         {
             List<DataTable> dataTables = new List<DataTable>();
-            int index = 0;
-            int hearIndex = 0;
+            int firstDataRowIndex = 0;
+            int lastRowIndex = 0;
 
             try
             {
@@ -164,11 +165,11 @@ namespace Garretor.Dispenser.Extensions
                     // A sheet without a row 0, such as an unused one, is added as an empty table.
                     if (sheet != null && sheet.GetRow(0) != null)
                     {
-                        IRow hearRow = sheet.GetRow(0);
-                        int cellCount = hearRow.LastCellNum;
-                        for (int columnIndex = hearRow.FirstCellNum; columnIndex < cellCount; columnIndex++)
+                        IRow headerRow = sheet.GetRow(0);
+                        int cellCount = headerRow.LastCellNum;
+                        for (int columnIndex = headerRow.FirstCellNum; columnIndex < cellCount; columnIndex++)
                         {
-                            ICell cell = hearRow.GetCell(columnIndex);
+                            ICell cell = headerRow.GetCell(columnIndex);
                             if (cell != null)
                             {
                                 string cellValue = cell.StringCellValue;
@@ -179,10 +180,10 @@ namespace Garretor.Dispenser.Extensions
                                 }
                             }
                         }
-                        index = sheet.FirstRowNum + 1;
-                        hearIndex = sheet.LastRowNum;
+                        firstDataRowIndex = sheet.FirstRowNum + 1;
+                        lastRowIndex = sheet.LastRowNum;
 
-                        for (int rowIndex = index; rowIndex <= hearIndex; ++rowIndex)
+                        for (int rowIndex = firstDataRowIndex; rowIndex <= lastRowIndex; ++rowIndex)
                         {
                             IRow row = sheet.GetRow(rowIndex);
                             if (row == null)
@@ -259,10 +260,10 @@ namespace Garretor.Dispenser.Extensions
                     return -1;
                 }
 
-                IRow rowHear = sheet.CreateRow(0);
+                IRow headerRow = sheet.CreateRow(0);
                 for (col = 0; col < data.Columns.Count; col++)
                 {
-                    rowHear.CreateCell(col).SetCellValue(data.Columns[col].ColumnName);
+                    headerRow.CreateCell(col).SetCellValue(data.Columns[col].ColumnName);
                 }
                 rowIndex = 1;
 
@@ -319,10 +320,10 @@ namespace Garretor.Dispenser.Extensions
                     return -1;
                 }
 
-                IRow rowHear = sheet.CreateRow(0);
+                IRow headerRow = sheet.CreateRow(0);
                 for (column = 0; column < data.Columns.Count; column++)
                 {
-                    rowHear.CreateCell(column).SetCellValue(data.Columns[column].ColumnName);
+                    headerRow.CreateCell(column).SetCellValue(data.Columns[column].ColumnName);
                 }
                 rowIndex = 1;
 
@@ -335,9 +336,9 @@ namespace Garretor.Dispenser.Extensions
                     }
                 }
 
-                // Rows 1 to 65535 are covered whatever the data length, so blank rows typed in
-                // later are checked too. 65535 is the last row index that XLS allows.
-                CellRangeAddressList regions = new CellRangeAddressList(1, 65535, col, col);
+                // Rows 1 to 65535, the last row index that XLS allows, are covered whatever the data
+                // length, so blank rows typed in later are checked too.
+                CellRangeAddressList regions = new CellRangeAddressList(1, SpreadsheetVersion.EXCEL97.LastRowIndex, col, col);
                 IDataValidation dataValidate = null;
 
                 if (fileName.IndexOf(".xlsx", StringComparison.OrdinalIgnoreCase) > 0)
@@ -347,8 +348,8 @@ namespace Garretor.Dispenser.Extensions
                 }
                 else if (fileName.IndexOf(".xls", StringComparison.OrdinalIgnoreCase) > 0)
                 {
-                    NPOI.HSSF.UserModel.DVConstraint constraint = NPOI.HSSF.UserModel.DVConstraint.CreateExplicitListConstraint(vals);
-                    dataValidate = new NPOI.HSSF.UserModel.HSSFDataValidation(regions, constraint);
+                    DVConstraint constraint = DVConstraint.CreateExplicitListConstraint(vals);
+                    dataValidate = new HSSFDataValidation(regions, constraint);
                 }
                 // The error box makes Excel reject any value that is not in the list.
                 dataValidate.CreateErrorBox("输入不合法", "请选择下拉列表内容");
