@@ -18,12 +18,11 @@ namespace Garretor.Dispenser.Extensions
         {
             var items = new List<KeyValuePair<string, TValueType>>();
 
-            var arry = Enum.GetValues(typeof(TEnumType));
-
-            foreach (var item in arry)
+            foreach (var item in Enum.GetValues(typeof(TEnumType)))
             {
-                // (TValueType)item unboxes the enum, so TValueType must be the enum type itself; a
-                // cast to its underlying int throws InvalidCastException.
+                // (TValueType)item unboxes the enum, so TValueType must be the enum type or its
+                // underlying type; any other type, such as long for an int enum, throws
+                // InvalidCastException.
                 items.Add(new KeyValuePair<string, TValueType>(item.ToString(), (TValueType)item));
             }
             return items;
@@ -38,9 +37,7 @@ namespace Garretor.Dispenser.Extensions
         {
             var items = new List<KeyValuePair<string, TValueType>>();
 
-            var arry = Enum.GetValues(typeof(TEnumType));
-
-            foreach (var item in arry)
+            foreach (var item in Enum.GetValues(typeof(TEnumType)))
             {
                 // Label is "value:name", for example "2:Busy" when TValueType formats as a number.
                 items.Add(new KeyValuePair<string, TValueType>(string.Format("{0}:{1}", (TValueType)item, item), (TValueType)item));
@@ -59,9 +56,7 @@ namespace Garretor.Dispenser.Extensions
         {
             var items = new List<KeyValuePair<string, TValueType>>();
 
-            var arry = Enum.GetValues(typeof(TEnumType));
-
-            foreach (var item in arry)
+            foreach (var item in Enum.GetValues(typeof(TEnumType)))
             {
                 var fieldText = item.ToString();
                 // Flag combinations or undefined values have no matching field, so fi is null and
@@ -89,9 +84,7 @@ namespace Garretor.Dispenser.Extensions
         {
             var items = new List<KeyValuePair<string, TValueType>>();
 
-            var arry = Enum.GetValues(typeof(TEnumType));
-
-            foreach (var item in arry)
+            foreach (var item in Enum.GetValues(typeof(TEnumType)))
             {
                 var fieldText = item.ToString();
                 var fi = item.GetType().GetField(fieldText);
