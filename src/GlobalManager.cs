@@ -132,9 +132,7 @@ namespace Garretor.Dispenser
         {
             // Throws KeyNotFoundException for an unregistered name and InvalidCastException if
             // TManager differs from the stored type.
-            var manager = _managers[managerName];
-
-            return (TManager)manager;
+            return (TManager)_managers[managerName];
         }
     }
 }

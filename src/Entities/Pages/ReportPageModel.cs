@@ -75,14 +75,14 @@ namespace Garretor.Dispenser.Entities.Pages
                 DateTime endDateTime = DateTime.Parse(string.Format("{0:yyyy-MM-dd} {1:HH:mm:ss}", EndDate, EndTime));
 
                 // 計算兩個時間相差的小時數
-                int TotalCount = (int)(endDateTime - startDateTime).TotalHours;
+                int totalCount = (int)(endDateTime - startDateTime).TotalHours;
 
                 if (endDateTime.Minute > 0)
                 {
-                    TotalCount = TotalCount + 1;
+                    totalCount = totalCount + 1;
                 }
 
-                return TotalCount;
+                return totalCount;
             }
         }
 
